@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -64,7 +65,7 @@ public class RaceTests
     }
 
     [Fact]
-    public void TapTurnsToPlusZAndItsEndBackToMinusX()
+    public void TapOrDTurnsToPlusZAndLettingGoBackToMinusX()
     {
         var race = new Race(winningTaps);
         var body = race.player.GetComponent<Rigidbody>();
@@ -72,6 +73,23 @@ public class RaceTests
         Assert.True(body.velocity.z > 30 && body.velocity.x == 0);
         StepUntil(race, () => race.time > 10.3f);
         Assert.True(body.velocity.x < -30 && body.velocity.z == 0);
+
+        race = new Race();
+        body = race.player.GetComponent<Rigidbody>();
+        StepUntil(race, () => race.time > 6.2f);
+        Press(race, Input.keysDown);
+        StepUntil(race, () => race.time > 6.6f);
+        Assert.True(body.velocity.z > 30 && body.velocity.x == 0);
+        Press(race, Input.keysUp);
+        StepUntil(race, () => race.time > 7f);
+        Assert.True(body.velocity.x < -30 && body.velocity.z == 0);
+    }
+
+    static void Press(Race race, HashSet<KeyCode> keys)
+    {
+        keys.Add(KeyCode.D);
+        race.Tick();
+        keys.Clear();
     }
 
     [Fact]

@@ -130,7 +130,6 @@ public class Race
                 if (collider.isTrigger) Send(now ? "OnTriggerEnter" : "OnTriggerExit", car, collider);
                 else Send(now ? "OnCollisionEnter" : "OnCollisionExit", car, new Collision(collider.gameObject));
             }
-            inside[car].RemoveWhere(c => !GameObject.scene.Contains(c.gameObject));
         }
         Send("Update");
         DOTween.ManualUpdate(Step, Step);

@@ -96,11 +96,11 @@ public class Race
         return car;
     }
 
-    static void Send(string message, GameObject to = null, object value = null)
+    static void Send(string message)
     {
-        foreach (var gameObject in to == null ? GameObject.scene.ToArray() : new[] { to })
+        foreach (var gameObject in GameObject.scene.ToArray())
         {
-            gameObject.SendMessage(message, value);
+            gameObject.SendMessage(message);
         }
     }
 
@@ -127,8 +127,8 @@ public class Race
                 bool now = Contains(collider, car.transform.position);
                 if (now == inside[car].Contains(collider)) continue;
                 if (now) inside[car].Add(collider); else inside[car].Remove(collider);
-                if (collider.isTrigger) Send(now ? "OnTriggerEnter" : "OnTriggerExit", car, collider);
-                else Send(now ? "OnCollisionEnter" : "OnCollisionExit", car, new Collision(collider.gameObject));
+                if (collider.isTrigger) car.SendMessage(now ? "OnTriggerEnter" : "OnTriggerExit", collider);
+                else car.SendMessage(now ? "OnCollisionEnter" : "OnCollisionExit", new Collision(collider.gameObject));
             }
         }
         Send("Update");

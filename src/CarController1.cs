@@ -25,6 +25,8 @@ public class CarController1 : MonoBehaviour
 	private bool hasFail = false;
 	private bool readySuccess = false;
 	private float readySuccessTime = 0;
+	private bool keyDownD = false;
+	private bool keyUpD = false;
 
 	bool isForward = true;//前进方向  往下  返回
 
@@ -52,7 +54,7 @@ public class CarController1 : MonoBehaviour
 		if (centerOfMass != null)
 		{
 			Rigidbody rigidbody = GetComponent<Rigidbody>();
-			rigidbody.centerOfMass = centerOfMass.position;
+			rigidbody.centerOfMass = transform.InverseTransformPoint(centerOfMass.position);
 		}
 	}
 
@@ -91,7 +93,6 @@ public class CarController1 : MonoBehaviour
 					{
 						Sound.Instance.PlayEffect("ai_finish");
 					}
-					GameData.Instance.curCoin = 212;
 					GameData.Instance.rankInfos.Add(new RankInfo(myName, GameData.Instance.curCoin));
 					readySuccess = true;
 				}
@@ -210,6 +211,8 @@ public class CarController1 : MonoBehaviour
 
 	void Update()
 	{
+		keyDownD |= Input.GetKeyDown(KeyCode.D);
+		keyUpD |= Input.GetKeyUp(KeyCode.D);
 		if (destRotation >= 0)
 		{
 			carRotation = Mathf.Lerp(carRotation, destRotation, Time.deltaTime * 5);
@@ -278,13 +281,15 @@ public class CarController1 : MonoBehaviour
 		{
 			print("keycode A");
 		}
-		else if (Input.GetKeyDown(KeyCode.D))
+		else if (keyDownD)
 		{
+			keyDownD = false;
 			print("keycode D");
 			turnRight();
 		}
-		else if (Input.GetKeyUp(KeyCode.D))
+		else if (keyUpD)
 		{
+			keyUpD = false;
 			print("up keycode D");
 			forward();
 		}

@@ -249,8 +249,8 @@ public class GameData
     {
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             if (para.Length > 0)
             {
                 jo.Call(funcName, para);
@@ -266,8 +266,8 @@ public class GameData
         bool ret = false;
         if (Application.platform == RuntimePlatform.Android)
         {
-            AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
+            using AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            using AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
             ret = jo.Call<bool>(funcName);
         }
         else
@@ -291,8 +291,11 @@ public class GameData
     public bool getAdOpen()
     {
         bool ret = false;
-        AndroidJavaClass cls = new AndroidJavaClass("com.minigame.util.AdUtil");
-        ret = cls.CallStatic<bool>("getAdOpen");
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            using AndroidJavaClass cls = new AndroidJavaClass("com.minigame.util.AdUtil");
+            ret = cls.CallStatic<bool>("getAdOpen");
+        }
         return ret;
     }
 

@@ -56,13 +56,15 @@ public class GameTests
     }
 
     [Fact]
-    public void VideoAdCacheAsksTheBridgeOnAndroidOnly()
+    public void AdCallsAskTheBridgeOnAndroidOnly()
     {
         Assert.True(GameData.Instance.getVideoAdCache());
+        Assert.False(GameData.Instance.getAdOpen());
         Application.platform = RuntimePlatform.Android;
         try
         {
             Assert.False(GameData.Instance.getVideoAdCache());
+            Assert.False(GameData.Instance.getAdOpen());
             GameData.Instance.showInterstitial("1");
         }
         finally

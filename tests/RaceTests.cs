@@ -140,5 +140,13 @@ public class RaceTests
         race.Tick();
         race.Tick();
         Assert.True(race.player.transform.position.x < start.x);
+
+        // A centre-of-mass marker is given to the body in the car's own space.
+        race = new Race();
+        var marker = new GameObject("CenterOfMass").transform;
+        marker.position = race.player.transform.position + new Vector3(0, -0.5f, 1);
+        race.player.GetComponent<CarController1>().centerOfMass = marker;
+        race.player.SendMessage("Start");
+        Assert.Equal(new Vector3(0, -0.5f, 1), race.player.GetComponent<Rigidbody>().centerOfMass);
     }
 }

@@ -1,7 +1,9 @@
 /*
  * Stand-in for the Unity engine (not rebuilt): the platform, and the Android ad bridge, which does
- * nothing here and answers default values.
+ * nothing here and answers default values, and, as on the engine, can't be made off Android.
  */
+using System;
+
 namespace UnityEngine
 {
     public enum RuntimePlatform { LinuxPlayer, Android }
@@ -11,9 +13,14 @@ namespace UnityEngine
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
     }
 
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
-        public AndroidJavaObject(string className, params object[] args) { }
+        public AndroidJavaObject(string className, params object[] args)
+        {
+            if (Application.platform != RuntimePlatform.Android) throw new Exception("Java objects are only on Android");
+        }
+
+        public void Dispose() { }
 
         public void Call(string methodName, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) => default;

@@ -95,5 +95,16 @@ namespace UnityEngine
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
         public Transform Find(string n) => children.FirstOrDefault(c => c.gameObject.name == n);
+
+        /// <summary>A world point in this transform's space (no scale here).</summary>
+        public Vector3 InverseTransformPoint(Vector3 point)
+        {
+            var euler = rotation.eulerAngles * (System.MathF.PI / 180);
+            var turn = System.Numerics.Quaternion.CreateFromYawPitchRoll(euler.y, euler.x, euler.z);
+            var local = System.Numerics.Vector3.Transform(
+                new System.Numerics.Vector3(point.x - position.x, point.y - position.y, point.z - position.z),
+                System.Numerics.Quaternion.Inverse(turn));
+            return new Vector3(local.X, local.Y, local.Z);
+        }
     }
 }

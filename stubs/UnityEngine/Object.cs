@@ -101,9 +101,9 @@ namespace UnityEngine
         {
             var euler = rotation.eulerAngles * (System.MathF.PI / 180);
             var turn = System.Numerics.Quaternion.CreateFromYawPitchRoll(euler.y, euler.x, euler.z);
+            var offset = point - position;
             var local = System.Numerics.Vector3.Transform(
-                new System.Numerics.Vector3(point.x - position.x, point.y - position.y, point.z - position.z),
-                System.Numerics.Quaternion.Inverse(turn));
+                new System.Numerics.Vector3(offset.x, offset.y, offset.z), System.Numerics.Quaternion.Inverse(turn));
             return new Vector3(local.X, local.Y, local.Z);
         }
     }

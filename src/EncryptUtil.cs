@@ -39,28 +39,26 @@ public class EncryptUtil
 
     public static string Encrypt(string toE) {
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHARACTER_KEY_00");
-        RijndaelManaged rDel = new RijndaelManaged();
-        rDel.Key = keyArray;
-        rDel.Mode = CipherMode.ECB;
-        rDel.Padding = PaddingMode.PKCS7;
-        ICryptoTransform cTransform = rDel.CreateEncryptor();
+        RijndaelManaged rijndael = new RijndaelManaged();
+        rijndael.Key = keyArray;
+        rijndael.Mode = CipherMode.ECB;
+        rijndael.Padding = PaddingMode.PKCS7;
+        ICryptoTransform cTransform = rijndael.CreateEncryptor();
         byte[] toEArray = System.Text.Encoding.UTF8.GetBytes(toE);
         byte[] resultArray = cTransform.TransformFinalBlock(toEArray, 0, toEArray.Length);
-        string str = Convert.ToBase64String(resultArray, 0, resultArray.Length);
-        return str;
+        return Convert.ToBase64String(resultArray, 0, resultArray.Length);
     }
 
     public static string Decrypt(string toD)
     {
         byte[] keyArray = System.Text.Encoding.UTF8.GetBytes("REPLACE_WITH_32_CHARACTER_KEY_00");
-        RijndaelManaged rDel = new RijndaelManaged();
-        rDel.Key = keyArray;
-        rDel.Mode = CipherMode.ECB;
-        rDel.Padding = PaddingMode.PKCS7;
-        ICryptoTransform cTransform = rDel.CreateDecryptor();
-        byte[] toEArray = Convert.FromBase64String(toD);
-        byte[] resultArray = cTransform.TransformFinalBlock(toEArray, 0, toEArray.Length);
-        string str = System.Text.Encoding.UTF8.GetString(resultArray);
-        return str;
+        RijndaelManaged rijndael = new RijndaelManaged();
+        rijndael.Key = keyArray;
+        rijndael.Mode = CipherMode.ECB;
+        rijndael.Padding = PaddingMode.PKCS7;
+        ICryptoTransform cTransform = rijndael.CreateDecryptor();
+        byte[] toDArray = Convert.FromBase64String(toD);
+        byte[] resultArray = cTransform.TransformFinalBlock(toDArray, 0, toDArray.Length);
+        return System.Text.Encoding.UTF8.GetString(resultArray);
     }
 }

@@ -204,46 +204,46 @@ public class GameData
     public int getInt(string key, int defaultValue)
     {
         int value = defaultValue;
-        string ss = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
-        if (!string.IsNullOrEmpty(ss))
+        string stored = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
+        if (!string.IsNullOrEmpty(stored))
         {
-            value = int.Parse(EncryptUtil.Decrypt(ss));
+            value = int.Parse(EncryptUtil.Decrypt(stored));
         }
         return value;
     }
-    public void setInt(string key, int i)
+    public void setInt(string key, int value)
     {
-        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + i));
+        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + value));
     }
 
     public float getFloat(string key, float defaultValue)
     {
         float value = defaultValue;
-        string ss = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
-        if (!string.IsNullOrEmpty(ss))
+        string stored = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
+        if (!string.IsNullOrEmpty(stored))
         {
-            value = float.Parse(EncryptUtil.Decrypt(ss));
+            value = float.Parse(EncryptUtil.Decrypt(stored));
         }
         return value;
     }
-    public void setFloat(string key, float i)
+    public void setFloat(string key, float value)
     {
-        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + i));
+        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + value));
     }
 
     public long getLong(string key, long defaultValue)
     {
         long value = defaultValue;
-        string ss = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
-        if (!string.IsNullOrEmpty(ss))
+        string stored = PlayerPrefs.GetString(EncryptUtil.Encrypt(key));
+        if (!string.IsNullOrEmpty(stored))
         {
-            value = long.Parse(EncryptUtil.Decrypt(ss));
+            value = long.Parse(EncryptUtil.Decrypt(stored));
         }
         return value;
     }
-    public void setLong(string key, long l)
+    public void setLong(string key, long value)
     {
-        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + l));
+        PlayerPrefs.SetString(EncryptUtil.Encrypt(key), EncryptUtil.Encrypt(string.Empty + value));
     }
     public void CallAndroidFunc(string funcName, string para)
     {
